@@ -130,7 +130,7 @@ namespace MonitorTemperatur
             };
             btnLic.FlatAppearance.BorderColor = Color.LightGray;
             // Modal, and passes the same language so the licence window matches this dialog.
-            btnLic.Click += (s, e) => { new ThirdPartyForm(lang).ShowDialog(); };
+            btnLic.Click += (s, e) => { using (ThirdPartyForm okno = new ThirdPartyForm(lang)) okno.ShowDialog(); };
 
             pnlTop.Controls.Add(rtbLic);
             pnlTop.Controls.Add(btnLic);

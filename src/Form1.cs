@@ -105,8 +105,8 @@ namespace MonitorTemperatur
             m.Add(jezyk);
             m.Add(new ToolStripSeparator());
 
-            m.Add(T("O programie", "About"), null, (s, e) => new AboutForm(settings.Jezyk).ShowDialog());
-            m.Add(T("Autor i Wsparcie", "Author && Support"), null, (s, e) => new AuthorForm(settings.Jezyk).ShowDialog());
+            m.Add(T("O programie", "About"), null, (s, e) => { using (AboutForm okno = new AboutForm(settings.Jezyk)) okno.ShowDialog(); });
+            m.Add(T("Autor i Wsparcie", "Author && Support"), null, (s, e) => { using (AuthorForm okno = new AuthorForm(settings.Jezyk)) okno.ShowDialog(); });
             m.Add(T("Zakończ", "Exit"), null, (s, e) => Zakoncz());
         }
 

@@ -119,8 +119,8 @@ namespace MonitorTemperatur
                                 "The application requires administrative privileges for low-level access to hardware sensors (MSR/ISA). This is necessary to display CPU and GPU temperatures.\n\n"));
 
             AppendBold(rtbLic, T("LICENCJONOWANIE:\n", "LICENSING:\n"));
-            rtbLic.AppendText(T("Monitor Temperatur wykorzystuje komponenty Open Source (LibHardwareMonitor, HidSharp). Pełne zestawienie licencji dostępne jest poniżej.\n\n", 
-                                "Monitor Temperatur uses Open Source components (LibHardwareMonitor, HidSharp). Full license list is available below.\n\n"));
+            rtbLic.AppendText(T("Monitor Temperatur wykorzystuje komponenty Open Source (LibreHardwareMonitor, HidSharp). Pełne zestawienie licencji dostępne jest poniżej.\n\n", 
+                                "Monitor Temperatur uses Open Source components (LibreHardwareMonitor, HidSharp). Full license list is available below.\n\n"));
 
             Button btnLic = new Button { 
                 Text = T("Pokaż pełną treść licencji Third-Party", "Show full Third-Party licenses text"),

@@ -8,7 +8,7 @@ using static MonitorTemperatur.Tests.Srodowisko;
 
 namespace MonitorTemperatur.Tests
 {
-    /// <summary>Issue "Build, start and settings": resources, settings file and the instance lock.</summary>
+    /// <summary>Resources, settings file and the instance lock.</summary>
     public class BudowaTests
     {
         [Fact]

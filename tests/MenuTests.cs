@@ -8,7 +8,7 @@ using static MonitorTemperatur.Tests.Srodowisko;
 
 namespace MonitorTemperatur.Tests
 {
-    /// <summary>Issue "Tray menu": the menu that Form1 builds, as the tray icon and the widget hold it.</summary>
+    /// <summary>The menu that Form1 builds, as the tray icon and the widget hold it.</summary>
     public class MenuTests
     {
         static ToolStripMenuItem Pozycja(Form1 f, string tekst) =>

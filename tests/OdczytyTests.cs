@@ -5,7 +5,7 @@ using static MonitorTemperatur.Tests.Srodowisko;
 
 namespace MonitorTemperatur.Tests
 {
-    /// <summary>Issue "Sensor readings": what a tick of Form1 shows in the widget.</summary>
+    /// <summary>What a tick of Form1 shows in the widget.</summary>
     public class OdczytyTests
     {
         [Fact]
